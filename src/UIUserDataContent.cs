@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DALTETEC.Core;
-using DG.Tweening;
-using UnityEngine.UI.Extensions;
 
 public class UIUserDataContent : MonoBehaviour
 {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The swinging obstacle of a hole.</summary>
+public class PendulumObject : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>A full-screen UI object.</summary>
+public class UIPage : UIObject
+{
+}
