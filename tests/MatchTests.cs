@@ -87,6 +87,8 @@ public class MatchTests
     {
         using var game = StartMatch();
         game.Server.Send(TestGame.J("{'type':'NEXT_HOLE','next_hole_data':{'match_id':42,'rank':[{'match_id':1,'points':5,'position':1}]}}"));
+        game.Flush();
+        Assert.Equal(0, Player(1).TotalScore);
         GameManager.Instance.SetGameState(GameState.GameStateTypes.MainMenu);
         game.Receive("{'type':'NEXT_HOLE','next_hole_data':{'match_id':1,'rank':[{'match_id':1,'points':7,'position':1}]}}",
             () => CameraPlanesManager.Instance.State == CameraPlanesManager.PlanesState.Playing);

@@ -63,6 +63,13 @@ public sealed class TestGame : IDisposable
         Assert.True(RunUntil(handled), "not handled: " + json);
     }
 
+    /// <summary>Messages arrive in order: once a later one is handled, every earlier one is too.</summary>
+    public void Flush()
+    {
+        var before = Manager<LeaderboardsManager>.Instance.Leaderboard;
+        Receive("{'type':'GET_LEADERBOARD','get_leaderboard_response_data':{}}", () => Manager<LeaderboardsManager>.Instance.Leaderboard != before);
+    }
+
     /// <summary>Frames run until the server has the request; returns the last one of that type.</summary>
     public golf.req Request(golf.req.type_enum type)
     {
