@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using type = golf.req.type_enum;
+using RequestType = golf.req.type_enum;
 
 public class AccountTests
 {
@@ -16,7 +16,7 @@ public class AccountTests
         Assert.Contains("\"Free coins: 100\"", game.Screen);
 
         OnGetFreeCoins.Send(golf.collect_free_bonus_request.game_type_enum.COIN);
-        Assert.Equal(golf.collect_free_bonus_request.game_type_enum.COIN, game.Request(type.COLLECT_FREE_BONUS_REQUEST).collect_free_bonus_request_data.type);
+        Assert.Equal(golf.collect_free_bonus_request.game_type_enum.COIN, game.Request(RequestType.COLLECT_FREE_BONUS_REQUEST).collect_free_bonus_request_data.type);
         Assert.Contains("UIGenericPrizePopup/tfAmount: \"100\"", game.Screen);
         Assert.Contains("\"Free coins\"", game.Screen);
         Assert.Equal(-1, FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime);
@@ -39,7 +39,7 @@ public class AccountTests
         using var game = new TestGame();
         OnGetFriends.Send();
         Assert.True(OnGetFriends.IsWaitingForResponse);
-        game.Request(type.GET_FRIEND_REQUEST);
+        game.Request(RequestType.GET_FRIEND_REQUEST);
         game.Receive(Friends, () => !OnGetFriends.IsWaitingForResponse);
         Assert.Equal(2, FriendsManager.Instance.Friends.Count);
         Assert.Contains("friends_list 2", GolfAnalytics.Instance.Events);
@@ -62,7 +62,7 @@ public class AccountTests
     {
         using var game = new TestGame();
         OnGetUserInfo.SendPlayerInfoRequest();
-        Assert.Equal("player-1", game.Request(type.USER_INFO_REQUEST).user_info_request_data);
+        Assert.Equal("player-1", game.Request(RequestType.USER_INFO_REQUEST).user_info_request_data);
         game.Receive("{'type':'USER_INFO','user_info_response_data':{'result':'FAILURE','user_data':{'user_id':'player-1'}}}", () => true);
         game.Flush();
         Assert.False(GameManager.Instance.UserInfoArrived);
@@ -97,7 +97,7 @@ public class AccountTests
     {
         using var game = new TestGame();
         OnGiftAction.SendGift("u2");
-        var gift = game.Request(type.GIFT_ACTION_REQUEST).gift_action_request_data;
+        var gift = game.Request(RequestType.GIFT_ACTION_REQUEST).gift_action_request_data;
         Assert.Equal((golf.gift_action_type.GIFTING_SEND_GIFT, 0, "u2", ""), (gift.type, gift.amount, gift.other_party.user_id, gift.other_party.display_name));
 
         game.Receive("{'type':'GIFT_ACTION_REQUEST','gift_action_request_data':{'type':'GIFTING_SEND_GIFT','amount':5,'other_party':{'user_id':'u3','display_name':'Cy'}}}",
@@ -107,8 +107,8 @@ public class AccountTests
         OnGiftAction.ConsumeGift(GolfGifts.Instance.Gifts[0]);
         OnGiftAction.ConsumeGiftRquest(GolfGifts.Instance.GiftRequests[0]);
         OnGiftAction.SendGiftRequest("u5");
-        Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.type == type.GIFT_ACTION_REQUEST) == 4));
-        var sent = game.Server.Requests.Where(r => r.type == type.GIFT_ACTION_REQUEST).Select(r => r.gift_action_request_data).ToList();
+        Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.type == RequestType.GIFT_ACTION_REQUEST) == 4));
+        var sent = game.Server.Requests.Where(r => r.type == RequestType.GIFT_ACTION_REQUEST).Select(r => r.gift_action_request_data).ToList();
         Assert.Equal((golf.gift_action_type.GIFTING_CONSUME_GIFT, 5, "u3", "Cy"), (sent[1].type, sent[1].amount, sent[1].other_party.user_id, sent[1].other_party.display_name));
         Assert.Equal((golf.gift_action_type.GIFTING_CONSUME_GIFT_REQUEST, 0, "u4", "Di"), (sent[2].type, sent[2].amount, sent[2].other_party.user_id, sent[2].other_party.display_name));
         Assert.Equal(golf.gift_action_type.GIFTING_SEND_GIFT_REQUEST, sent[3].type);
@@ -135,7 +135,7 @@ public class AccountTests
     {
         using var game = new TestGame();
         OnLeaderboard.Send();
-        Assert.Equal("player-1", game.Request(type.GET_LEADERBOARD_REQUEST).user_info_request_data);
+        Assert.Equal("player-1", game.Request(RequestType.GET_LEADERBOARD_REQUEST).user_info_request_data);
         game.Receive("{'type':'GET_LEADERBOARD','get_leaderboard_response_data':{}}", () => Manager<LeaderboardsManager>.Instance.Leaderboard != null);
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using type = golf.req.type_enum;
+using RequestType = golf.req.type_enum;
 
 public class MatchTests
 {
@@ -29,7 +29,7 @@ public class MatchTests
     public void M1_GameStartingSetsUpMatchAndReportsFieldReady()
     {
         using var game = StartMatch();
-        game.Request(type.FIELD_READY);
+        game.Request(RequestType.FIELD_READY);
         Assert.Equal(1u, GolfNetworkManager.Instance.ClientID);
         Assert.Equal(1u, GameManager.Instance.ThePlayer.ID);
         Assert.Equal(0.3f, GolfNetworkManager.Instance.MaxRTT);
@@ -61,7 +61,7 @@ public class MatchTests
         game.Receive(Starting("[1,999]"), () => loaded != null);
         game.Step(5);
         Assert.False(loaded);
-        Assert.DoesNotContain(game.Server.Requests, r => r.type == type.FIELD_READY);
+        Assert.DoesNotContain(game.Server.Requests, r => r.type == RequestType.FIELD_READY);
         Assert.False(GameManager.Instance.IsPlaying());
     }
 
@@ -117,7 +117,7 @@ public class MatchTests
     {
         using var game = StartMatch();
         OnHoleCompleted.Send(1, 3, 2);
-        var sent = game.Request(type.HOLE_COMPLETED).hole_completed_data;
+        var sent = game.Request(RequestType.HOLE_COMPLETED).hole_completed_data;
         Assert.Equal(1u, sent.match_id);
         Assert.Equal(2u, sent.hole_id);
         Assert.Equal(CameraPlanesManager.PlanesState.HoleCompleted, CameraPlanesManager.Instance.State);
@@ -160,8 +160,8 @@ public class MatchTests
     {
         using var game = StartMatch();
         game.Drag(0, 50);
-        Assert.True(game.RunUntil(() => game.Server.Datagrams.Any(d => d[0] == (byte)type.MOVE)));
-        byte[] move = game.Server.Datagrams.First(d => d[0] == (byte)type.MOVE);
+        Assert.True(game.RunUntil(() => game.Server.Datagrams.Any(d => d[0] == (byte)RequestType.MOVE)));
+        byte[] move = game.Server.Datagrams.First(d => d[0] == (byte)RequestType.MOVE);
         Assert.Equal(33, move.Length);
         Assert.Equal(1u, BitConverter.ToUInt32(move, 5));
 
@@ -175,7 +175,7 @@ public class MatchTests
     }
 
     static byte[] Move(int packetId, uint matchId, Vector3 position) =>
-        new[] { (byte)type.MOVE }.Concat(BitConverter.GetBytes(packetId)).Concat(BitConverter.GetBytes(matchId))
+        new[] { (byte)RequestType.MOVE }.Concat(BitConverter.GetBytes(packetId)).Concat(BitConverter.GetBytes(matchId))
             .Concat(BitConverter.GetBytes(position.x)).Concat(BitConverter.GetBytes(position.y)).Concat(BitConverter.GetBytes(position.z))
             .Concat(new byte[12]).ToArray();
 
@@ -183,14 +183,14 @@ public class MatchTests
     public void M5_PingsGoOutAndPangUpdatesRtt()
     {
         using var game = new TestGame();
-        var ping = game.Request(type.PING);
-        Assert.True(game.RunUntil(() => game.Server.Datagrams.Any(d => d[0] == (byte)type.PING && d.Length == 5)));
+        var ping = game.Request(RequestType.PING);
+        Assert.True(game.RunUntil(() => game.Server.Datagrams.Any(d => d[0] == (byte)RequestType.PING && d.Length == 5)));
         game.Step(4);
         game.Receive("{'type':'PANG','pang_data':{'id':" + ping.ping_data.id + "}}", () => GolfNetworkManager.Instance.RTT > 0);
 
         OnPing.Send(NetworkManager.ConnectionType.Tcp, 40, 0.25f);
-        Assert.True(game.RunUntil(() => game.Server.Requests.Any(r => r.type == type.PING && r.ping_data.id == 40)));
-        var sent = game.Server.Requests.Last(r => r.type == type.PING);
+        Assert.True(game.RunUntil(() => game.Server.Requests.Any(r => r.type == RequestType.PING && r.ping_data.id == 40)));
+        var sent = game.Server.Requests.Last(r => r.type == RequestType.PING);
         Assert.Equal(0.25f, sent.ping_data.player_rtt);
         Assert.Equal(0.25f, sent.rtt_data);
     }
@@ -200,11 +200,11 @@ public class MatchTests
     {
         using var game = StartMatch();
         OnMinimizeGame.Send(true);
-        Assert.Equal(1u, game.Request(type.MINIMIZE_GAME).minimize_game_data.match_id);
+        Assert.Equal(1u, game.Request(RequestType.MINIMIZE_GAME).minimize_game_data.match_id);
         GameManager.Instance.LeaveMatch();
         OnMinimizeGame.Send(false);
-        Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.type == type.MINIMIZE_GAME) == 2));
-        var last = game.Server.Requests.Last(r => r.type == type.MINIMIZE_GAME).minimize_game_data;
+        Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.type == RequestType.MINIMIZE_GAME) == 2));
+        var last = game.Server.Requests.Last(r => r.type == RequestType.MINIMIZE_GAME).minimize_game_data;
         Assert.False(last.pause);
         Assert.Equal(0u, last.match_id);
     }
@@ -231,8 +231,8 @@ public class MatchTests
         OnLeaveGameQueue.Send();
         OnPerkRequest.Send(5);
         OnPomPrizeRequest.Send("pom-1");
-        game.Request(type.LEAVE_GAME_MATCH_QUEUE);
-        Assert.Equal(5u, game.Request(type.CONSUME_PERK_REQUEST).consume_perk_request_data.perk_id);
-        Assert.Equal("pom-1", game.Request(type.PROMO_MATCH_REQUEST).pom_id);
+        game.Request(RequestType.LEAVE_GAME_MATCH_QUEUE);
+        Assert.Equal(5u, game.Request(RequestType.CONSUME_PERK_REQUEST).consume_perk_request_data.perk_id);
+        Assert.Equal("pom-1", game.Request(RequestType.PROMO_MATCH_REQUEST).pom_id);
     }
 }
