@@ -168,6 +168,7 @@ public class MatchTests
         game.Server.SendUdp(Move(5, 2, new Vector3(7, 0, 7)));
         game.Server.SendUdp(Move(3, 2, new Vector3(1, 0, 1)));
         game.Server.SendUdp(Move(9, 1, new Vector3(4, 4, 4)));
+        System.Threading.Thread.Sleep(200);
         Assert.True(game.RunUntil(() => Player(2).BallRigidbody.transform.position.x > 6));
         game.Step(5);
         Assert.Equal(7f, Player(2).BallRigidbody.transform.position.z);

@@ -21,6 +21,7 @@ public sealed class TestGame : IDisposable
     {
         Engine.Reset();
         LuckyShotManager.IsLocked = true;
+        LuckyShotManager.UpdateArrived = false;
         UINetworkPopup.mex = null;
         UINetworkPopup.banned = false;
         OnGetFriends.IsWaitingForResponse = false;
