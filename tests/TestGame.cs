@@ -95,6 +95,7 @@ public sealed class TestGame : IDisposable
 
     public void Dispose()
     {
+        if (GolfNetworkManager.Instance) GolfNetworkManager.Instance.Close();
         Server.Dispose();
         if (Directory.Exists(AssetBundleDownloadsManager.CacheLocation)) Directory.Delete(AssetBundleDownloadsManager.CacheLocation, true);
     }

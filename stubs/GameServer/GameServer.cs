@@ -22,8 +22,8 @@ namespace GameServerStandIn
             Converters = { new JsonStringEnumConverter() }
         };
 
-        readonly TcpListener listener;
-        readonly UdpClient udp;
+        TcpListener listener;
+        UdpClient udp;
         readonly List<NetworkStream> clients = new List<NetworkStream>();
         readonly List<golf.req> requests = new List<golf.req>();
         IPEndPoint udpClient;
@@ -37,10 +37,15 @@ namespace GameServerStandIn
         public GameServer(int port, Action<string> print = null)
         {
             this.print = print ?? (line => { });
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
+            // TCP and UDP share the port number; with port 0 a free number for both is looked for.
+            for (int attempt = 0; udp == null; attempt++)
+            {
+                listener = new TcpListener(IPAddress.Loopback, port);
+                listener.Start();
+                Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                try { udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port)); }
+                catch (SocketException) when (port == 0 && attempt < 20) { listener.Stop(); }
+            }
             new Thread(Accept) { IsBackground = true }.Start();
             new Thread(ReceiveUdp) { IsBackground = true }.Start();
         }
