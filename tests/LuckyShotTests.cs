@@ -85,6 +85,24 @@ public class LuckyShotTests
     }
 
     [Fact]
+    public void L2_BagPrizeOpensBoxWithOwnGearThenRestarts()
+    {
+        using var game = Start();
+        Shoot(game, 190);
+        game.Server.Send(TestGame.J("{'type':'MINIGAME_RESPONSE','minigame_response_data':{'result':'SUCCESS','prize':{'type':'BAG'},'timed_bag_id':102,'items_won':[{'type':'DIAMOND','delta_amount':5}]}}"));
+        game.Receive(Update(2), () => game.UI<UIBoxPrizePopup>().gameObject.activeSelf);
+        Assert.Equal(BoxCategory.premium, game.UI<UIBoxPrizePopup>().Category);
+        Assert.Contains(500, Manager<ClubsManager>.Instance.getEquippedClubs());
+        game.Tap<UIBoxPrizePopup>("Signal_OnOpenRelease");
+        Assert.Contains("tfItems: \"DIAMOND 5\"", game.Screen);
+        Assert.False(EnvData.CurrentEnvData.Env.activeSelf);
+        game.Tap<UIOpenBoxPage>("Signal_OnCloseRelease");
+        Assert.True(EnvData.CurrentEnvData.Env.activeSelf);
+        Assert.Contains(501, Manager<ClubsManager>.Instance.getEquippedClubs());
+        Restarted(game);
+    }
+
+    [Fact]
     public void L2_MissAndRespawnTriggerSendMinusOneAndRestart()
     {
         using var game = Start();
