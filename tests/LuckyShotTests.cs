@@ -176,6 +176,8 @@ public class LuckyShotTests
     {
         using var game = Start();
         Shoot(game, 190);
+        game.Server.Send(TestGame.J(Money));
+        game.Receive(Update(2), () => LuckyShotManager.UpdateArrived);
         game.Server.DropClients();
         Assert.True(game.RunUntil(() => game.UI<UINetworkPopup>().gameObject.activeSelf));
         Assert.Equal(new[] { 500, 600, 700 }, Manager<ClubsManager>.Instance.getEquippedClubs().OrderBy(i => i));
