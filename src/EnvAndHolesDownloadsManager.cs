@@ -54,7 +54,7 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
 
     public bool AreAssetBundlesDownloaded(int envId, List<int> holeIds, bool loadInRam)
     {
-        return GetAssetBundlesLoadProgress(envId, holeIds) >= 1f && (IsBuiltIn(envId) || holeIds.TrueForAll(h => IsCached(PackageName(envId, h))));
+        return IsBuiltIn(envId) || holeIds.TrueForAll(h => IsCached(PackageName(envId, h)));
     }
 
     public float GetAssetBundlesLoadProgress(int envId, List<int> holeIds)

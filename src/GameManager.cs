@@ -46,7 +46,7 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        foreach (GolfPlayer player in players.ToArray())
+        foreach (GolfPlayer player in players)
         {
             OnMove.EvaluatePacket(player.ID, Time.time);
         }

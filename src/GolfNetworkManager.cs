@@ -117,7 +117,6 @@ public class GolfNetworkManager : NetworkManager
 
     public void Disconnect()
     {
-        Close();
         OnConnectionLost();
     }
 

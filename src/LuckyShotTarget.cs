@@ -76,7 +76,7 @@ public class LuckyShotTarget : MonoBehaviour
 
     public void PlayPremiumEffects()
     {
-        premiumParticles.SetActive(true);
+        SetupPremiumParticles(true);
     }
 
     public void PlayHoleParticle()
@@ -86,11 +86,15 @@ public class LuckyShotTarget : MonoBehaviour
 
     public void PlayBallEffectOnTargetArea(Vector3 position, int areaIndex)
     {
-        ballEffect.transform.position = position;
-        ballEffect.SetActive(true);
+        PlayBallEffect(position);
     }
 
     public void PlayBallEffectOnRespawn(Vector3 position)
+    {
+        PlayBallEffect(position);
+    }
+
+    void PlayBallEffect(Vector3 position)
     {
         ballEffect.transform.position = position;
         ballEffect.SetActive(true);

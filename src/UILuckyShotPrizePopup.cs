@@ -1,8 +1,4 @@
-/// <summary>The prize popup of the lucky shot: money or diamonds.</summary>
+/// <summary>The prize popup of the lucky shot: money or diamonds, set up through the inherited static Setup.</summary>
 public class UILuckyShotPrizePopup : UIGenericPrizePopup
 {
-    public static new void Setup(string title, string description, int amount, bool isDiamond, int flyersCount, bool playSound)
-    {
-        UIGenericPrizePopup.Setup(title, description, amount, isDiamond, flyersCount, playSound);
-    }
 }
