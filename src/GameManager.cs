@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         SetGameState(SelectedGameplayType == GameplayTypes.rush ? GameState.GameStateTypes.PlayingRush : GameState.GameStateTypes.PlayingStandard);
+        Manager<InputsManager>.Instance.SetInputEnabled(true);
         MovePlayersToStartPositionInCurrentHole();
     }
 
@@ -164,6 +165,8 @@ public class GameManager : MonoBehaviour
         ClearPlayers();
         IsStartedPlaying = false;
         IsInPauseMenu = false;
+        SelectedGameplayType = GameplayTypes.standard;
+        UILuckyShotButton.IsClicked = false;
         ThePlayer.ID = 0;
         SetGameState(GameState.GameStateTypes.MainMenu);
     }

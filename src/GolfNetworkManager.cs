@@ -124,6 +124,8 @@ public class GolfNetworkManager : NetworkManager
     {
         Close();
         StopAllCoroutines();
+        GameManager.Instance.SelectedGameplayType = GameManager.GameplayTypes.standard;
+        UIManager.Instance.Hide<UILoadingScreen>();
         ShowNetworkError();
     }
 

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Handles the session reply: stores the player's session and starts it, or, for a banned
 /// account, shows the network popup in its banned mode.
@@ -20,6 +22,9 @@ public class OnCreateSession : BaseCallbackHandler {
         }
 
         PlayerData.Instance.Id = session.user_id;
+        PlayerPrefs.SetString( LoginManager.SavedUserIdKey, session.user_id );
+        FreeCoinsDataHandler.Instance.FreeCoinsBonusData = session.free_bonus;
+        FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime = PluginsUtils.GetNativeRealtimeSinceStartup();
         LuckyShotManager.IsLocked = false;
         OnGiftAction.OnSessionStarted();
         LuckyShotManager.Instance.OnSessionStateReceived( session.lucky_shot );

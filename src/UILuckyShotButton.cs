@@ -17,12 +17,17 @@ public class UILuckyShotButton : MonoBehaviour
             return;
         }
         StringLocalization text = LocalizationManager.Instance.GetLocaleString("luckyshot_next_free");
-        text.ReplaceTag("V", System.TimeSpan.FromSeconds(manager.TimeReceivedToNextShot).ToString(@"hh\:mm\:ss"));
+        System.TimeSpan time = System.TimeSpan.FromSeconds(manager.TimeReceivedToNextShot);
+        text.ReplaceTag("V", ((int)time.TotalHours).ToString("00") + time.ToString(@"\:mm\:ss"));
         tfTime.text = text;
     }
 
     public void Signal_OnLuckyShotRelease()
     {
+        if (IsClicked)
+        {
+            return;
+        }
         IsClicked = true;
         LuckyShotManager.Instance.StartGameLuckyShot();
     }

@@ -61,6 +61,7 @@ namespace golf
         [ProtoMember(1)] public result_enum result;
         [ProtoMember(2)] public string user_id;
         [ProtoMember(3)] public lucky_shot lucky_shot;
+        [ProtoMember(4)] public free_bonus free_bonus;
     }
 
     [ProtoContract]

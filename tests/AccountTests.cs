@@ -9,7 +9,9 @@ public class AccountTests
     [Fact]
     public void A1_FreeCoinsAndChestBonuses()
     {
-        using var game = new TestGame();
+        using var game = new TestGame(session: TestGame.Session.Replace("'lucky_shot'", "'free_bonus':{'type':'COIN','amount':40},'lucky_shot'"));
+        OnGetFreeCoins.Send(golf.collect_free_bonus_request.game_type_enum.COIN);
+        Assert.Contains("UIGenericPrizePopup/tfAmount: \"40\"", game.Screen);
         game.Receive("{'type':'COLLECT_FREE_BONUS','collect_free_bonus_response_data':{'next_bonus':{'type':'COIN','amount':100}}}",
             () => FreeCoinsDataHandler.Instance.FreeCoinsBonusAmount() == 100);
         Assert.True(FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime > 0);

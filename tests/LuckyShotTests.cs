@@ -48,6 +48,8 @@ public class LuckyShotTests
         Assert.True(LuckyShotManager.Instance.IsFreeShotAvailable);
         Assert.Contains("tfTime: \"Free shot!\"", game.Screen);
         var page = game.UI<UILuckyShotInGamePage>();
+        LuckyShotManager.Instance.SetTimeToNextFree(90000, 2);
+        Assert.Contains("tfTime: \"Next free shot in 25:00:00\"", game.Screen);
         Assert.Equal("DAILY_FREE", page.transform.Find("tfPrizeSet").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Won", page.transform.Find("tfPrizes0").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(new Vector3(1, 2, 3), CameraPlanesManager.Instance.LightDirection);
@@ -58,6 +60,8 @@ public class LuckyShotTests
     public void L2_GoldShotInRingWinsPrizeRestartsAndEndRestoresGear()
     {
         using var game = Start();
+        game.UI<UIMain>().LuckyShotButton.gameObject.SendMessage("Signal_OnLuckyShotRelease");
+        game.Step(10);
         Assert.True(File.Exists(Path.Combine(AssetBundleDownloadsManager.CacheLocation, "forest_1001.bundle")));
         Assert.Equal(GameState.GameStateTypes.PlayingLuckyShot, GameManager.Instance.CurrentGameState);
         Assert.Contains(2, Manager<CustomizationDataHolder>.Instance.GetItems(1));
@@ -82,6 +86,7 @@ public class LuckyShotTests
         Assert.Equal(new[] { 0, 1000, 1500 }, Manager<CustomizationDataHolder>.Instance.GetItems(1).OrderBy(i => i));
         Assert.Equal(new[] { 500, 600, 700 }, Manager<ClubsManager>.Instance.getEquippedClubs().OrderBy(i => i));
         Assert.Equal(GameState.GameStateTypes.MainMenu, GameManager.Instance.CurrentGameState);
+        Assert.False(UILuckyShotButton.IsClicked);
     }
 
     [Fact]
@@ -109,6 +114,7 @@ public class LuckyShotTests
         Assert.Equal(-1, Shoot(game, 50).result);
         Assert.Contains("tfResult: \"Missed!\"", game.Screen);
         game.Step(40);
+        Assert.False(game.UI<UIFlyerLuckyShot>().gameObject.activeSelf);
         Assert.NotEqual(0f, Player.BallRigidbody.transform.position.z);
         game.Server.Send(TestGame.J(Update(2)));
         Restarted(game);
@@ -167,6 +173,8 @@ public class LuckyShotTests
             Assert.False(GolfNetworkManager.Instance.IsConnected);
             Assert.NotEqual(GameState.GameStateTypes.PlayingLuckyShot, GameManager.Instance.CurrentGameState);
             Assert.DoesNotContain(2, Manager<CustomizationDataHolder>.Instance.GetItems(1));
+            Assert.False(game.UI<UILoadingScreen>().gameObject.activeSelf);
+            Assert.Equal(GameManager.GameplayTypes.standard, GameManager.Instance.SelectedGameplayType);
         }
         finally { AssetBundleDownloadsManager.ContentLocation = content; }
     }

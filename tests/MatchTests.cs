@@ -23,6 +23,18 @@ public class MatchTests
         return game;
     }
 
+    [Fact]
+    public void M1_MatchAfterLuckyShotPlaysAsStandard()
+    {
+        using var game = new TestGame();
+        game.UI<UIMain>().LuckyShotButton.gameObject.SendMessage("Signal_OnLuckyShotRelease");
+        Assert.True(game.RunUntil(() => game.UI<UILuckyShotInGamePage>().gameObject.activeSelf, 10));
+        game.Tap<UILuckyShotInGamePage>("Signal_OnCloseRelease");
+        game.Receive(Starting(), () => GameManager.Instance.CurrentGameState == GameState.GameStateTypes.PlayingStandard);
+        game.Drag(0, 50);
+        Assert.True(game.RunUntil(() => game.Server.Datagrams.Any(d => d[0] == (byte)RequestType.MOVE)));
+    }
+
     static GolfPlayer Player(uint id) => GameManager.Instance.GetPlayerById(id);
 
     [Fact]

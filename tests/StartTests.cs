@@ -12,6 +12,7 @@ public class StartTests
         var login = game.Request(golf.req.type_enum.CREATE_SESSION).create_session_data;
         Assert.Equal(golf.create_session.realm_enum.DEVELOPMENT, login.realm);
         Assert.Equal("player-1", PlayerData.Instance.Id);
+        Assert.Equal("player-1", LoginManager.Instance.PlayerLoginData.user_id);
         Assert.Equal(GameState.GameStateTypes.MainMenu, GameManager.Instance.CurrentGameState);
         Assert.False(LuckyShotManager.IsLocked);
         Assert.True(game.UI<UIMain>().gameObject.activeSelf);
@@ -62,6 +63,7 @@ public class StartTests
         Assert.Contains("\"Continue\"", game.Screen);
         Assert.Equal(GameState.GameStateTypes.Login, GameManager.Instance.CurrentGameState);
 
+        Assert.False(PlayerPrefs.HasKey(LoginManager.SavedUserIdKey));
         PlayerPrefs.SetString(LoginManager.SavedUserIdKey, "saved");
         game.Tap<UINetworkPopup>("Signal_OnBtRetryRelease");
         game.Step(5);

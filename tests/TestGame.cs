@@ -22,6 +22,7 @@ public sealed class TestGame : IDisposable
         Engine.Reset();
         LuckyShotManager.IsLocked = true;
         LuckyShotManager.UpdateArrived = false;
+        UILuckyShotButton.IsClicked = false;
         UINetworkPopup.mex = null;
         UINetworkPopup.banned = false;
         OnGetFriends.IsWaitingForResponse = false;
