@@ -12,7 +12,7 @@ public class LuckyShotTests
 
     const string Money = "{'type':'MINIGAME_RESPONSE','minigame_response_data':{'result':'SUCCESS','prize':{'type':'MONEY','delta_amount':250}}}";
 
-    static TestGame Start(int prizeId = 2, string content = null)
+    internal static TestGame Start(int prizeId = 2, string content = null)
     {
         var game = new TestGame(session: TestGame.Session.Replace("'prizeId':2", "'prizeId':" + prizeId));
         if (content != null) AssetBundleDownloadsManager.ContentLocation = content;

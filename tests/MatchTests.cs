@@ -26,9 +26,7 @@ public class MatchTests
     [Fact]
     public void M1_MatchAfterLuckyShotPlaysAsStandard()
     {
-        using var game = new TestGame();
-        game.UI<UIMain>().LuckyShotButton.gameObject.SendMessage("Signal_OnLuckyShotRelease");
-        Assert.True(game.RunUntil(() => game.UI<UILuckyShotInGamePage>().gameObject.activeSelf, 10));
+        using var game = LuckyShotTests.Start();
         game.Tap<UILuckyShotInGamePage>("Signal_OnCloseRelease");
         game.Receive(Starting(), () => GameManager.Instance.CurrentGameState == GameState.GameStateTypes.PlayingStandard);
         game.Drag(0, 50);
