@@ -43,6 +43,11 @@ public class AssetBundleDownloadsManager : MonoBehaviour
         }
     }
 
+    public void Unsubscribe(IListener listener)
+    {
+        listeners.Remove(listener);
+    }
+
     protected static string BundleFile(string packageName)
     {
         return packageName + ".bundle";

@@ -277,6 +277,7 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
     void CleanListeners()
     {
         StageManager.Instance.AllHolesLoaded -= OnAllHolesLoaded;
+        EnvAndHolesDownloadsManager.Get().Unsubscribe(this);
         if (player)
         {
             player.Shot -= OnPlayer_Shot;
@@ -984,8 +985,11 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
         {
             StartCoroutine(GetPrizeDelayed(data));
         }
-        else
+        else if (recentlyWin && !hasBeenDisconnected)
         {
+            // No prize popup follows a failed reply to a win, so the next shot starts here. A miss
+            // has already started its own Restart.
+            StartCoroutine(Restart(0f));
         }
     }
 

@@ -151,14 +151,15 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_FailedPrizeReplyShowsNoPopup()
+    public void L2_FailedPrizeReplyShowsNoPopupAndRestarts()
     {
         using var game = Start();
         Shoot(game, 190);
-        game.Receive("{'type':'MINIGAME_RESPONSE','minigame_response_data':{'result':'FAILURE','prize':{'type':'MONEY','delta_amount':250}}}", () => true);
-        game.Flush();
+        game.Server.Send(TestGame.J("{'type':'MINIGAME_RESPONSE','minigame_response_data':{'result':'FAILURE','prize':{'type':'MONEY','delta_amount':250}}}"));
+        game.Receive(Update(2), () => LuckyShotManager.UpdateArrived);
         game.Step(60);
         Assert.False(game.UI<UILuckyShotPrizePopup>().gameObject.activeSelf);
+        Restarted(game);
     }
 
     [Fact]
