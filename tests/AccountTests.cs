@@ -7,7 +7,7 @@ using RequestType = golf.req.type_enum;
 public class AccountTests
 {
     [Fact]
-    public void A1_FreeCoinsAndChestBonuses()
+    public void FreeCoinsAndChestBonuses()
     {
         using var game = new TestGame(session: TestGame.Session.Replace("'lucky_shot'", "'free_bonus':{'type':'COIN','amount':40},'lucky_shot'"));
         OnGetFreeCoins.Send(golf.collect_free_bonus_request.game_type_enum.COIN);
@@ -36,7 +36,7 @@ public class AccountTests
     const string Friends = "{'type':'GET_FRIEND','get_friend_response_data':[{'user_id':'a','display_name':'A'},{'user_id':'b','display_name':'B'}]}";
 
     [Fact]
-    public void A2_FriendsReplyInDevelopmentRealm()
+    public void FriendsReplyInDevelopmentRealm()
     {
         using var game = new TestGame();
         OnGetFriends.Send();
@@ -49,7 +49,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A2_FriendsReplyInOtherRealmOnlyClearsFlag()
+    public void FriendsReplyInOtherRealmOnlyClearsFlag()
     {
         using var game = new TestGame();
         LoginManager.Realm = golf.create_session.realm_enum.PRODUCTION;
@@ -60,7 +60,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A3_UserInfoRoutedByUserId()
+    public void UserInfoRoutedByUserId()
     {
         using var game = new TestGame();
         OnGetUserInfo.SendPlayerInfoRequest();
@@ -95,7 +95,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A4_GiftsSentReceivedConsumedAndResponsesHeard()
+    public void GiftsSentReceivedConsumedAndResponsesHeard()
     {
         using var game = new TestGame();
         OnGiftAction.SendGift("u2");
@@ -133,7 +133,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A5_LeaderboardRequestAndReply()
+    public void LeaderboardRequestAndReply()
     {
         using var game = new TestGame();
         OnLeaderboard.Send();

@@ -38,7 +38,7 @@ public class LuckyShotTests
     static GolfPlayer Player => GameManager.Instance.ThePlayer;
 
     [Fact]
-    public void L1_SessionAndUpdateSetFreeOrGoldState()
+    public void SessionAndUpdateSetFreeOrGoldState()
     {
         using var game = new TestGame();
         Assert.False(LuckyShotManager.Instance.IsFreeShotAvailable);
@@ -57,7 +57,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_GoldShotInRingWinsPrizeRestartsAndEndRestoresGear()
+    public void GoldShotInRingWinsPrizeRestartsAndEndRestoresGear()
     {
         using var game = Start();
         game.UI<UIMain>().LuckyShotButton.gameObject.SendMessage("Signal_OnLuckyShotRelease");
@@ -90,7 +90,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_BagPrizeOpensBoxWithOwnGearThenRestarts()
+    public void BagPrizeOpensBoxWithOwnGearThenRestarts()
     {
         using var game = Start();
         Shoot(game, 190);
@@ -108,7 +108,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_MissAndRespawnTriggerSendMinusOneAndRestart()
+    public void MissAndRespawnTriggerSendMinusOneAndRestart()
     {
         using var game = Start();
         Assert.Equal(-1, Shoot(game, 50).result);
@@ -126,7 +126,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_FreeShotInHoleAsksForUpdate()
+    public void FreeShotInHoleAsksForUpdate()
     {
         using var game = Start(prizeId: 1);
         Assert.Contains(0, Manager<CustomizationDataHolder>.Instance.GetItems(1));
@@ -136,7 +136,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_GoldShotInHoleTakesHolePrizeThenInnermostRing()
+    public void GoldShotInHoleTakesHolePrizeThenInnermostRing()
     {
         using var game = Start();
         Assert.Equal(0, Shoot(game, 200).result);
@@ -151,7 +151,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_FailedPrizeReplyShowsNoPopupAndRestarts()
+    public void FailedPrizeReplyShowsNoPopupAndRestarts()
     {
         using var game = Start();
         Shoot(game, 190);
@@ -163,7 +163,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_FiveFailedDownloadsDisconnect()
+    public void FiveFailedDownloadsDisconnect()
     {
         string empty = Directory.CreateTempSubdirectory().FullName;
         string content = AssetBundleDownloadsManager.ContentLocation;
@@ -181,7 +181,7 @@ public class LuckyShotTests
     }
 
     [Fact]
-    public void L2_DisconnectMidGameRestoresGearAndStops()
+    public void DisconnectMidGameRestoresGearAndStops()
     {
         using var game = Start();
         Shoot(game, 190);

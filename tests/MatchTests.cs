@@ -24,7 +24,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M1_MatchAfterLuckyShotPlaysAsStandard()
+    public void MatchAfterLuckyShotPlaysAsStandard()
     {
         using var game = LuckyShotTests.Start();
         game.Tap<UILuckyShotInGamePage>("Signal_OnCloseRelease");
@@ -36,7 +36,7 @@ public class MatchTests
     static GolfPlayer Player(uint id) => GameManager.Instance.GetPlayerById(id);
 
     [Fact]
-    public void M1_GameStartingSetsUpMatchAndReportsFieldReady()
+    public void GameStartingSetsUpMatchAndReportsFieldReady()
     {
         using var game = StartMatch();
         game.Request(RequestType.FIELD_READY);
@@ -63,7 +63,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M1_UnknownHoleSendsNoFieldReady()
+    public void UnknownHoleSendsNoFieldReady()
     {
         using var game = new TestGame();
         bool? loaded = null;
@@ -76,7 +76,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M2_NextHoleCopiesRanksAndMovesLocalPlayerOn()
+    public void NextHoleCopiesRanksAndMovesLocalPlayerOn()
     {
         using var game = StartMatch();
         GameManager.Instance.StartSuddenDeathTimer();
@@ -93,7 +93,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M2_NextHoleIgnoredForUnknownIdAndForLocalPlayerAfterStop()
+    public void NextHoleIgnoredForUnknownIdAndForLocalPlayerAfterStop()
     {
         using var game = StartMatch();
         game.Server.Send(TestGame.J("{'type':'NEXT_HOLE','next_hole_data':{'match_id':42,'rank':[{'match_id':1,'points':5,'position':1}]}}"));
@@ -109,7 +109,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M2_RushBotIsRespawnedWithoutStandardCounters()
+    public void RushBotIsRespawnedWithoutStandardCounters()
     {
         using var game = StartMatch(GameManager.GameplayTypes.rush);
         Assert.Equal(GameState.GameStateTypes.PlayingRush, GameManager.Instance.CurrentGameState);
@@ -123,7 +123,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M3_HoleCompletedSendAndReceiveForLocalPlayer()
+    public void HoleCompletedSendAndReceiveForLocalPlayer()
     {
         using var game = StartMatch();
         OnHoleCompleted.Send(1, 3, 2);
@@ -141,7 +141,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M3_RemotePlayerReachesHoleAndMissingRankGivesZero()
+    public void RemotePlayerReachesHoleAndMissingRankGivesZero()
     {
         using var game = StartMatch();
         Player(2).SetTotalScore(6);
@@ -154,7 +154,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M3_RushCountsHolesAndDelaysReach()
+    public void RushCountsHolesAndDelaysReach()
     {
         using var game = StartMatch(GameManager.GameplayTypes.rush);
         string message = "{'type':'HOLE_COMPLETED','hole_completed_data':{'match_id':2,'rank':[]}}";
@@ -166,7 +166,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M4_ShotSendsMovePacketsAndServerMovesMoveRemoteBall()
+    public void ShotSendsMovePacketsAndServerMovesMoveRemoteBall()
     {
         using var game = StartMatch();
         game.Drag(0, 50);
@@ -191,7 +191,7 @@ public class MatchTests
             .Concat(new byte[12]).ToArray();
 
     [Fact]
-    public void M5_PingsGoOutAndPangUpdatesRtt()
+    public void PingsGoOutAndPangUpdatesRtt()
     {
         using var game = new TestGame();
         var ping = game.Request(RequestType.PING);
@@ -207,7 +207,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M6_MinimizeSendsMatchIdOnlyWhilePlaying()
+    public void MinimizeSendsMatchIdOnlyWhilePlaying()
     {
         using var game = StartMatch();
         OnMinimizeGame.Send(true);
@@ -221,7 +221,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M7_MatchRequestResponseLeavesMatchForMainPage()
+    public void MatchRequestResponseLeavesMatchForMainPage()
     {
         using var game = StartMatch();
         UIManager.Instance.Show<UIMatchmaking>();
@@ -236,7 +236,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void M8_QueuePerkAndPomRequestsReachServer()
+    public void QueuePerkAndPomRequestsReachServer()
     {
         using var game = new TestGame();
         OnLeaveGameQueue.Send();

@@ -11,7 +11,7 @@ public class PopupTests
     static bool InputOn => Manager<InputsManager>.Instance.InputEnabled;
 
     [Fact]
-    public void P1_PausePopupSwapsToOptionsAndQuitAndBackRestores()
+    public void PausePopupSwapsToOptionsAndQuitAndBackRestores()
     {
         using var game = new TestGame();
         var pause = UIManager.Instance.Show<UIPausePopup>();
@@ -38,7 +38,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void P2_QuitPopupContinuesOrAbortsTheMatch()
+    public void QuitPopupContinuesOrAbortsTheMatch()
     {
         using var game = new TestGame();
         GameManager.Instance.SetGameState(GameState.GameStateTypes.PlayingStandard);
@@ -60,7 +60,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void P2_QuitInRushOnHoledFinalHoleOnlyCloses()
+    public void QuitInRushOnHoledFinalHoleOnlyCloses()
     {
         using var game = new TestGame();
         GameManager.Instance.SelectedGameplayType = GameManager.GameplayTypes.rush;
@@ -76,7 +76,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void P3_OptionsShowAudioStateAndSwitchesFlipIt()
+    public void OptionsShowAudioStateAndSwitchesFlipIt()
     {
         using var game = new TestGame();
         GameAudioManager.Instance.DisableMusics();
@@ -106,7 +106,7 @@ public class PopupTests
     [InlineData(UIPrivacyPolicyPopup.PrivacyPolicyType.AdConsentWithRewards, "AdConsentRoot/tfBtnKeep", "Agree")]
     [InlineData(UIPrivacyPolicyPopup.PrivacyPolicyType.AdConsentJustInterstitials, "AdConsentRoot/tfBtnNegative", "Revoke")]
     [InlineData(UIPrivacyPolicyPopup.PrivacyPolicyType.TargetedAds, "AdConsentRoot/tfBtnNegative", "Disagree")]
-    public void P5_PrivacyPopupLayoutPerType(UIPrivacyPolicyPopup.PrivacyPolicyType kind, string label, string text)
+    public void PrivacyPopupLayoutPerType(UIPrivacyPolicyPopup.PrivacyPolicyType kind, string label, string text)
     {
         using var game = new TestGame();
         var popup = UIManager.Instance.Show<UIPrivacyPolicyPopup>();
@@ -117,7 +117,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void P5_PrivacyAnswersReachGdprAndClose()
+    public void PrivacyAnswersReachGdprAndClose()
     {
         using var game = new TestGame();
         void Answer(UIPrivacyPolicyPopup.PrivacyPolicyType kind, string button)
@@ -142,7 +142,7 @@ public class PopupTests
         items.Select(i => new golf.user_info_update { type = i.type, product_id = i.product, delta_amount = 10 }).ToList();
 
     [Fact]
-    public void P6_MultiplePrizeListFiltersSizesAndCollectsOnce()
+    public void MultiplePrizeListFiltersSizesAndCollectsOnce()
     {
         using var game = new TestGame();
         var popup = game.UI<UIMultiplePrizePopup>();
@@ -181,7 +181,7 @@ public class PopupTests
     [InlineData(104, "cash", true, true, "sp_HardCurrency_1")]
     [InlineData(102, "coins", true, false, "sp_SoftCurrency_1")]
     [InlineData(103, "matrix", false, true, null)]
-    public void P7_ShopBoxInfoShowsBoxAndBuysOncePerShow(int productId, string currency, bool premium, bool vip, string icon)
+    public void ShopBoxInfoShowsBoxAndBuysOncePerShow(int productId, string currency, bool premium, bool vip, string icon)
     {
         using var game = new TestGame();
         UIShopBoxInfoPopup.Setup(new ProductData { ProductId = productId, PurchasePrice = 12345, PurchaseCurrency = currency });

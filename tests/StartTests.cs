@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void S1_StartLogsInAndSessionReplyReachesMainMenu()
+    public void StartLogsInAndSessionReplyReachesMainMenu()
     {
         using var game = new TestGame();
         var login = game.Request(golf.req.type_enum.CREATE_SESSION).create_session_data;
@@ -20,7 +20,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S1_SessionStartEmptiesGiftListeners()
+    public void SessionStartEmptiesGiftListeners()
     {
         OnGiftAction.AddListener(new GiftListener());
         using var game = new TestGame();
@@ -28,7 +28,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S1_NoServerShowsNetworkErrorAndRetryLogsInAgain()
+    public void NoServerShowsNetworkErrorAndRetryLogsInAgain()
     {
         using var game = new TestGame(login: false, serverUp: false);
         Assert.Contains("Cannot reach the game server", game.Screen);
@@ -42,7 +42,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S1_LostConnectionShowsNetworkPopupOnce()
+    public void LostConnectionShowsNetworkPopupOnce()
     {
         using var game = new TestGame();
         game.Server.DropClients();
@@ -54,7 +54,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S2_BannedSessionShowsIdAndButtonLogsOutWithoutPopup()
+    public void BannedSessionShowsIdAndButtonLogsOutWithoutPopup()
     {
         PlayerPrefs.SetString(LoginManager.SavedUserIdKey, "old");
         using var game = new TestGame(session: "{'type':'CREATE_SESSION_RESPONSE','create_session_response_data':{'result':'BANNED','user_id':'u-42'}}");

@@ -9,7 +9,7 @@ public class UserDataContentTests
     static UIUserDataContent Content() => new GameObject("Profile").AddComponent<UIUserDataContent>();
 
     [Fact]
-    public void P8_ResetThenFillWithLocalPlayersGear()
+    public void ResetThenFillWithLocalPlayersGear()
     {
         using var game = new TestGame();
         var content = Content();
@@ -33,7 +33,7 @@ public class UserDataContentTests
     }
 
     [Fact]
-    public void P8_FillWithGivenItemsAndNoGamesPlayed()
+    public void FillWithGivenItemsAndNoGamesPlayed()
     {
         using var game = new TestGame();
         var content = Content();
@@ -51,7 +51,7 @@ public class UserDataContentTests
     }
 
     [Fact]
-    public void P8_BallAndClubTapsOpenCustomizationTabs()
+    public void BallAndClubTapsOpenCustomizationTabs()
     {
         using var game = new TestGame();
         var content = Content();
