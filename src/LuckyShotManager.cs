@@ -88,13 +88,10 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
         hasBeenDisconnected = false;
         UpdateSessionCounters();
         Initilaize();
-        if (((object)data) != null)
+        if (data != null)
         {
             luckyShotData = data;
             SetTimeToNextFree(data.secs_until_next_free_lucky_shot, data.prizeId);
-        }
-        else
-        {
         }
     }
     /// <summary>
@@ -167,9 +164,7 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
     /// </summary>
     public void OnDataReceived(golf.lucky_shot data)
     {
-        bool isActive = true;
-
-        if (((object)data) == null)
+        if (data == null)
         {
             Debug.LogError("OnLuckyShot :: OnDataReceived - lucky_shot data is NULL");
             return;
@@ -195,7 +190,7 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
 
         // wasFreeShotAvailable only holds the free-shot state from before SetTimeToNextFree runs
         // below, so it has to be read before that call.
-        bool wasFreeShotAvailable = IsFreeShotAvailable == isActive;
+        bool wasFreeShotAvailable = IsFreeShotAvailable;
         SetTimeToNextFree(data.secs_until_next_free_lucky_shot, data.prizeId);
         bool isGoldShotAvailable = !IsFreeShotAvailable;
 
@@ -285,12 +280,12 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
             player.BeginHoleReached -= OnPlayer_InHole;
         }
 
-        UILuckyShotPrizePopup popup1 = UIManager.Instance.Get<UILuckyShotPrizePopup>();
-        UIBoxPrizePopup popup2 = UIManager.Instance.Get<UIBoxPrizePopup>();
+        UILuckyShotPrizePopup currencyPopup = UIManager.Instance.Get<UILuckyShotPrizePopup>();
+        UIBoxPrizePopup boxPopup = UIManager.Instance.Get<UIBoxPrizePopup>();
         UIOpenBoxPage openBox = UIManager.Instance.Get<UIOpenBoxPage>();
 
-        popup1.HideEnd -= OnCurrencyPopup_HideEnd;
-        popup2.HideEnd -= OnBoxPopup_HideEnd;
+        currencyPopup.HideEnd -= OnCurrencyPopup_HideEnd;
+        boxPopup.HideEnd -= OnBoxPopup_HideEnd;
         openBox.HideEnd -= OnBoxPage_HideEnd;
     }
 
