@@ -29,7 +29,7 @@ public class OnGameStarting : BaseCallbackHandler {
         var isFriendMatch = !string.IsNullOrEmpty( data.game_metadata.room_pid );
 
         if( data.light_direction != null ) {
-            CameraPlanesManager.Instance.OnLightDirection( new Vector3( (float)data.light_direction.x, (float)data.light_direction.y, (float)data.light_direction.z ) );
+            CameraPlanesManager.Instance.OnLightDirection( new Vector3( data.light_direction.x, data.light_direction.y, data.light_direction.z ) );
         }
 
         GameManager.Instance.IsFriendMatch = isFriendMatch;

@@ -91,9 +91,8 @@ public class OnHoleCompleted : BaseCallbackHandler {
 
                 GameManager.Instance.PlayerScored();
 
-                // The cast uses UnityEngine.Object's boolean conversion, which is false for a
-                // destroyed game manager.
-                if((bool)GameManager.Instance && GameManager.Instance.CurrentGameState == GameState.GameStateTypes.PlayingStandard) {
+                // UnityEngine.Object's boolean conversion is false for a destroyed game manager.
+                if(GameManager.Instance && GameManager.Instance.CurrentGameState == GameState.GameStateTypes.PlayingStandard) {
                     GameManager.Instance.RankManager.UpdateUsersRank();
 
                     if(uiInGame == null){

@@ -55,7 +55,7 @@ public class OnLuckyShot : BaseCallbackHandler {
         // The null check covers only the light direction, so OnDataReceived is still called when
         // the data is null.
         if(data != null && data.light_direction != null) {
-            CameraPlanesManager.Instance.OnLightDirection( new Vector3( (float)data.light_direction.x, (float)data.light_direction.y, (float)data.light_direction.z ) );
+            CameraPlanesManager.Instance.OnLightDirection( new Vector3( data.light_direction.x, data.light_direction.y, data.light_direction.z ) );
         }
 
         LuckyShotManager.Instance.OnDataReceived(data);

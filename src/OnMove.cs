@@ -82,8 +82,7 @@ public class OnMove : BaseCallbackHandler {
         newMoveData.matchId = System.BitConverter.ToUInt32( byteArray, index );
         index += 4;
 
-        Vector3 pos;
-        pos = new Vector3();
+        Vector3 pos = new Vector3();
         pos.x = System.BitConverter.ToSingle( byteArray, index );
         index += 4;
         pos.y = System.BitConverter.ToSingle( byteArray, index );
@@ -92,8 +91,7 @@ public class OnMove : BaseCallbackHandler {
         index += 4;
         newMoveData.position = pos;
 
-        Vector3 vel;
-        vel = new Vector3();
+        Vector3 vel = new Vector3();
         vel.x = System.BitConverter.ToSingle( byteArray, index );
         index += 4;
         vel.y = System.BitConverter.ToSingle( byteArray, index );
@@ -118,7 +116,7 @@ public class OnMove : BaseCallbackHandler {
             udpBufferDictionary.Add(newPacket.matchId, new MoveData());
         }
 
-        MoveData pm = udpBufferDictionary[(newPacket.matchId)];
+        MoveData pm = udpBufferDictionary[newPacket.matchId];
 
         // For example, if packet 5 arrives and then packet 3, packet 5 is kept; after
         // EvaluatePacket sets the slot to null, the next packet is stored whatever its id.

@@ -8,9 +8,9 @@ public class OnPlayerJoin : BaseCallbackHandler {
     }
 
     private void Receive(object sender, NetworkEventHandler.OnMessageReceivedEventArgs e) {
-        string aLS = "Utenti ora in coda: ";
+        string usersInQueue = "Utenti ora in coda: ";
         foreach(string usr in e.response.users_joined_data.users_queue) {
-            aLS = aLS + usr + " ";
+            usersInQueue = usersInQueue + usr + " ";
         }
     }
 }
